@@ -2,18 +2,11 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The cake page. It lays the first batch out once SceneBlocks has started, and shows what
-/// SceneBlocks reports: a piece placed at position, and the finished page.
+/// The cake page: the jigsaw page's members and display, with SceneBlocks laying out the first
+/// batch once it has started.
 /// </summary>
-public class CakePage : MonoBehaviour {
-  public static CakePage instance;
-  public Vector3 position;
-  /// <summary>
-  /// The outlines, in piece order.
-  /// </summary>
-  public SpriteRenderer[] blackParts;
-  public bool isPartFish;
-  public bool isFinish;
+public class CakePage : GamePage {
+  public static new CakePage instance;
 
   void Awake() {
     instance = this;
@@ -23,16 +16,5 @@ public class CakePage : MonoBehaviour {
     // SceneBlocks records the solved places in its own Start, so the layout waits a frame.
     yield return null;
     SceneBlocks.Instance.InitPartsCakeBlock();
-  }
-
-  void Update() {
-    if (isPartFish) {
-      isPartFish = false;
-      Debug.Log("Piece placed at " + position);
-    }
-    if (isFinish) {
-      Debug.Log("Page finished");
-      enabled = false;
-    }
   }
 }

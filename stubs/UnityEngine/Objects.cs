@@ -225,11 +225,21 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls a method of the script by name, as Unity calls Awake, Start and Update.</summary>
+        /// <summary>
+        /// Calls a method of the script by name, as Unity calls Awake, Start and Update: the most
+        /// derived class's, private ones of base classes too.
+        /// </summary>
         internal object Call(string methodName)
         {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            return method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+            for (Type type = GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (method != null)
+                {
+                    return method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+                }
+            }
+            return null;
         }
     }
 
