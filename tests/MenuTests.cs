@@ -1,8 +1,3 @@
-using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text.RegularExpressions;
 using JigsawPro;
 using UnityEngine;
 using UnityEngine.UI;
