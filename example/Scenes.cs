@@ -68,11 +68,12 @@ public static class Scenes {
   }
 
   /// <summary>
-  /// Five pieces; the first two share their last two characters, so each fits the other's slot.
+  /// Five pieces; the first, second and fourth share their last two characters, so each fits the
+  /// others' slots, the fourth's in the next batch.
   /// </summary>
   static void CakePage() {
     GameObject blocks = Make("SceneBlocks", 0, 0);
-    SpriteRenderer[] outlines = Pieces(blocks.transform, new[] { "0101", "0201", "0302", "0403", "0504" }, "outline", 2);
+    SpriteRenderer[] outlines = Pieces(blocks.transform, new[] { "0101", "0201", "0302", "0401", "0504" }, "outline", 2);
     Make("model", 1700, 250);
     Make("model1", 1400, 250);
     blocks.AddComponent<SceneBlocks>();

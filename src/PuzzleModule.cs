@@ -77,23 +77,27 @@ public class PuzzleModule : MonoBehaviour {
 
   }
   /// <summary>
-  /// Lays out the current ColorBlock batch, pieces partList.Count up to partList.Count + batch size
-  /// - 1. The first piece goes at "mark2" and each next one 200 units left of the one before. The
-  /// Init arrays are indexed by position within the batch, so callers subtract colorIndex.
+  /// Lays out the unplaced pieces of the current ColorBlock batch, the last blocksArray[blocks] of
+  /// the first currentBlocks. The first goes at "mark2" and each next one 200 units left of the one
+  /// before. The Init arrays are indexed by position within the batch, so callers subtract colorIndex.
   /// </summary>
   public void InitPartsColorBlock() {
     // colorIndex is the absolute index of the batch's first piece, needed to map Parts indexes to
     // batch slots.
-    colorIndex = partList.Count;
+    colorIndex = currentBlocks - blocksArray[blocks];
     PartsInitPostions = new Vector3[blocksArray[blocks]];
     PartsInitScales = new Vector3[blocksArray[blocks]];
     PartsInitRotations = new Vector3[blocksArray[blocks]];
     float board = 42750;
     int b = 0;
     float scale = 0;
+    index = 0;
 
     for (int i = 0; i < blocksArray[blocks]; i++) {
-      int a = partList.Count + i;
+      int a = colorIndex + i;
+      if (partList.Contains(Parts[a].name)) {
+        continue;
+      }
 
       int aa = a + 1;
       float ww;
@@ -117,14 +121,14 @@ public class PuzzleModule : MonoBehaviour {
 
       GameObject.Find("part" + aa).GetComponent<BoxCollider2D>().enabled = true;
       Parts[a].enabled = true;
-      if (i == 0) {
+      if (index == 0) {
         Parts[a].transform.position = new Vector3(GameObject.Find("mark2").transform.position.x, GameObject.Find("mark2").transform.position.y);
       } else {
-        b = a - 1;
         Parts[a].transform.position = new Vector3(Parts[b].transform.position.x - 200, Parts[b].transform.position.y);
       }
+      b = a;
       Parts[a].transform.localScale = new Vector3(scale, scale, 1);
-      PartsInitPostions[i] = Parts[a].transform.position;
+      PartsInitPostions[index++] = Parts[a].transform.position;
       PartsInitRotations[i] = Parts[a].transform.localRotation.eulerAngles;
       PartsInitScales[i] = Parts[a].transform.localScale;
     }

@@ -74,23 +74,27 @@ public class SceneBlocks : MonoBehaviour {
   }
 
   /// <summary>
-  /// Reveals and lays out the next batch, starting at index partList.Count. Init arrays are
-  /// batch-relative, so callers subtract colorIndex.
+  /// Reveals and lays out the unplaced pieces of the current batch, the last blocksArray[blocks] of
+  /// the first currentBlocks. Init arrays are batch-relative, so callers subtract colorIndex.
   /// </summary>
   public void InitPartsCakeBlock() {
-    colorIndex = partList.Count;
+    colorIndex = currentBlocks - blocksArray[blocks];
     PartsInitPostions = new Vector3[blocksArray[blocks]];
     PartsInitScales = new Vector3[blocksArray[blocks]];
     PartsInitRotations = new Vector3[blocksArray[blocks]];
     float scale = 0;
+    index = 0;
     for (int i = 0; i < blocksArray[blocks]; i++) {
-      int a = partList.Count + i;
+      int a = colorIndex + i;
+      if (partList.Contains(Parts[a].name)) {
+        continue;
+      }
 
       scale = 120;
 
       Parts[a].gameObject.GetComponent<BoxCollider2D>().enabled = true;
       Parts[a].enabled = true;
-      if (i == 0) {
+      if (index == 0) {
         Parts[a].transform.position = new Vector3(modelPotion.x, modelPotion.y);
       } else {
         Debug.Log("height=" + Parts[a].sprite.texture.height);
@@ -98,7 +102,7 @@ public class SceneBlocks : MonoBehaviour {
       }
 
       Parts[a].transform.localScale = new Vector3(scale, scale, 1);
-      PartsInitPostions[i] = Parts[a].transform.position;
+      PartsInitPostions[index++] = Parts[a].transform.position;
       PartsInitRotations[i] = Parts[a].transform.localRotation.eulerAngles;
       PartsInitScales[i] = Parts[a].transform.localScale;
     }
@@ -248,10 +252,11 @@ public class SceneBlocks : MonoBehaviour {
           index++;
         }
 
-        // Uses the index of the last piece tested. If it lies outside the current batch, the
-        // batch-relative subtraction leaves the array's range.
-        iTween.ScaleTo(DragingPart, PartsInitScales[DragingPartIndex - colorIndex], 0.5f);
-        iTween.RotateTo(DragingPart, PartsInitRotations[DragingPartIndex - colorIndex], 0.5f);
+        // DragingPartIndex is now the last slot tested; the dragged piece's own index gives its tray
+        // scale and rotation.
+        int dragedIndex = System.Array.IndexOf(Parts, DragingPart.GetComponent<SpriteRenderer>());
+        iTween.ScaleTo(DragingPart, PartsInitScales[dragedIndex - colorIndex], 0.5f);
+        iTween.RotateTo(DragingPart, PartsInitRotations[dragedIndex - colorIndex], 0.5f);
         DragingPart.GetComponent<SpriteRenderer>().sortingOrder = 20;
       }
       lastTouchCount = touchCount;
@@ -290,7 +295,11 @@ public class SceneBlocks : MonoBehaviour {
         for (int j = partList.Count; j < currentBlocks; j++) {
           // The "character" name comes from each piece's last four name characters, so those names
           // must line up with the outlines.
-          GameObject.Find("character" + Parts[j].transform.gameObject.name.Substring(Parts[j].transform.gameObject.name.Length - 4, 4)).GetComponent<BoxCollider2D>().enabled = true;
+          // A slot filled from an earlier batch has lost its "character" already.
+          GameObject character = GameObject.Find("character" + Parts[j].transform.gameObject.name.Substring(Parts[j].transform.gameObject.name.Length - 4, 4));
+          if (character) {
+            character.GetComponent<BoxCollider2D>().enabled = true;
+          }
           CakePage.instance.blackParts[j].enabled = true;
           CakePage.instance.blackParts[j].sortingOrder = 20 + currentBlocks + j;
         }

@@ -42,6 +42,12 @@ public class menu : MonoBehaviour
         {
 
             Debug.Log("application=" + Application.identifier);
+            if (Config.sharedConfig == null)
+            {
+                Config.sharedConfig = new Config();
+                Config.sharedConfig.Channel = "None";
+                started = false;
+            }
             // The first matching substring wins, so reordering these checks changes which channel
             // a package gets. A package that matches none falls back to "huawei".
             if (Application.identifier.Contains("nearme.gamecenter"))
@@ -68,13 +74,6 @@ public class menu : MonoBehaviour
             {
                 Config.sharedConfig.Channel = "huawei";
             }
-            if (Config.sharedConfig == null)
-            {
-                Config.sharedConfig = new Config();
-                Config.sharedConfig.Channel = "None";
-                started = false;
-            }
-            
 
             if (started == false)
             {
@@ -85,9 +84,9 @@ public class menu : MonoBehaviour
                 AdsInit.InitIntl();
 
             }
-            // For example, channel "xiaomi" with version "1.2" shows "xiaomi_1.2".
-            VersionChannel.text = Config.sharedConfig.Channel + "_" + Application.version;
         }
+        // For example, channel "xiaomi" with version "1.2" shows "xiaomi_1.2".
+        VersionChannel.text = Config.sharedConfig.Channel + "_" + Application.version;
     }
 
     void Update()
@@ -386,13 +385,14 @@ public class menu : MonoBehaviour
         str = config.Trim().Split('!');
         Debug.Log("length=" + str.Length);
         int idx = 0;
-        if (str == null || str.Length == 0)
+        if (str == null || str.Length < 2)
         {
             pushGameIcon.sprite = chickIcon;
             pushGameIcon.color = new Color(1, 1, 1, 1);
             return;
         }
-        // Index 0 is never chosen. For example, "a|x!b|y!c|z" yields index 1 or 2.
+        // Index 0 is never chosen, so a single record shows the chick icon. For example, "a|x!b|y!c|z"
+        // yields index 1 or 2.
         idx = Random.Range(1, str.Length);
         info = PushAppInfo.ParseInfo(str[idx]);
         Debug.Log("iconname=" + info.iconName + ",llk=" + info.llkId);
@@ -420,6 +420,10 @@ public class menu : MonoBehaviour
         }
         else
         {
+            if (tmpPng != null)
+            {
+                Destroy(tmpPng);
+            }
             tmpPng = www.texture;
             // The sprite covers the whole texture, with its pivot at the centre.
             Sprite newSprite = Sprite.Create(tmpPng, new Rect(0f, 0f, tmpPng.width, tmpPng.height), new Vector2(0.5f, 0.5f));

@@ -11,6 +11,7 @@ public class MenuTests {
   [Fact]
   public void StartUpRunsOncePerSessionAndAdCountIsSetWhenMissing() {
     Play.Session("com.example.mi.kids");
+    Config.sharedConfig = null;
     Host.Load("menu");
     Assert.Equal(1, Play.Count("Analytics start YOUR_UMENG_APP_KEY xiaomi"));
     Assert.Equal(1, Play.Count("Analytics duration track False"));

@@ -66,11 +66,13 @@ public class PageTests {
     Play.At(1700, 200, "part3");
     Play.At(1500, 200, "part4");
 
-    Play.Find("part3").position = new Vector3(100, 100);
-    Host.Command("click Retry");
-    Play.At(1700, 200, "part3");
-
     Play.Drop("part3", SolvedX(2), SolvedY, ColorBlockFinger);
+    Play.Find("part4").position = new Vector3(100, 100);
+    Host.Command("click Retry");
+    Play.At(1700, 200, "part4");
+    Play.At(SolvedX(2), SolvedY, "part3");
+    Assert.False(Play.Shown("part5"));
+
     Play.Drop("part4", SolvedX(3), SolvedY, ColorBlockFinger);
     Assert.True(Play.Shown("part5"));
     Assert.True(Play.Shown("outline_5"));
@@ -82,7 +84,7 @@ public class PageTests {
   }
 
   [Fact]
-  public void CakePiecesGoOntoASlotWithTheirSuffixAndAFilledSlotSendsTheBatchBack() {
+  public void CakePiecesGoOntoASlotWithTheirSuffixEvenInTheNextBatchAndAFilledSlotSendsTheBatchBack() {
     Play.Session(mode: GameMode.CakeMode);
     Host.Load("CakePage");
     Play.At(1700, 250, "part0101");
@@ -98,16 +100,21 @@ public class PageTests {
     Play.Drop("part0101", SolvedX(2), SolvedY, CakeFinger);
     Play.At(1700, 250, "part0101");
 
-    Play.Drop("part0101", SolvedX(1), SolvedY, CakeFinger);
-    Play.At(SolvedX(1), SolvedY, "part0101");
-    Assert.Null(GameObject.Find("character0201"));
+    Play.Drop("part0101", SolvedX(3), SolvedY, CakeFinger);
+    Play.At(SolvedX(3), SolvedY, "part0101");
+    Assert.Null(GameObject.Find("character0401"));
     Play.At(1700, 250, "part0302");
-    Play.At(1400, 250, "part0403");
-    Assert.True(Play.Shown("outline0403"));
-    Assert.True(Play.Find("character0403").GetComponent<BoxCollider2D>().enabled);
+    Play.At(1400, 250, "part0401");
+    Assert.True(Play.Shown("outline0401"));
+    Assert.True(Play.Find("character0302").GetComponent<BoxCollider2D>().enabled);
 
+    Play.Drop("part0401", SolvedX(1), SolvedY, CakeFinger);
+    Play.Find("part0302").position = new Vector3(100, 100);
+    Host.Command("click Retry");
+    Play.At(1700, 250, "part0302");
+    Play.At(SolvedX(1), SolvedY, "part0401");
+    Assert.False(Play.Shown("part0504"));
     Play.Drop("part0302", SolvedX(2), SolvedY, CakeFinger);
-    Play.Drop("part0403", SolvedX(3), SolvedY, CakeFinger);
     Play.At(1700, 250, "part0504");
     Play.Drop("part0504", SolvedX(4), SolvedY, CakeFinger);
     Assert.Equal(1, Play.Count("Page finished"));
