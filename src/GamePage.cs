@@ -12,7 +12,7 @@ public class GamePage : MonoBehaviour {
   /// The outlines, in piece order.
   /// </summary>
   public SpriteRenderer[] blackParts;
-  public bool isPartFish;
+  public bool isPartFinish;
   public bool isFinish;
 
   void Awake() {
@@ -30,8 +30,8 @@ public class GamePage : MonoBehaviour {
   }
 
   void Update() {
-    if (isPartFish) {
-      isPartFish = false;
+    if (isPartFinish) {
+      isPartFinish = false;
       Debug.Log("Piece placed at " + position);
     }
     if (isFinish) {

@@ -18,7 +18,7 @@ public class PuzzleModule : MonoBehaviour {
   /// </summary>
   private static List<string> partList = new List<string>();
   private static List<Vector3> partPosition = new List<Vector3>();
-  private Vector3[] PartsInitPostions;
+  private Vector3[] PartsInitPositions;
   private Vector3[] PartsInitRotations;
   private Vector3[] PartsInitScales;
   private Vector3[] PartsPositions;
@@ -85,7 +85,7 @@ public class PuzzleModule : MonoBehaviour {
     // colorIndex is the absolute index of the batch's first piece, needed to map Parts indexes to
     // batch slots.
     colorIndex = currentBlocks - blocksArray[blocks];
-    PartsInitPostions = new Vector3[blocksArray[blocks]];
+    PartsInitPositions = new Vector3[blocksArray[blocks]];
     PartsInitScales = new Vector3[blocksArray[blocks]];
     PartsInitRotations = new Vector3[blocksArray[blocks]];
     float board = 42750;
@@ -128,7 +128,7 @@ public class PuzzleModule : MonoBehaviour {
       }
       b = a;
       Parts[a].transform.localScale = new Vector3(scale, scale, 1);
-      PartsInitPostions[index++] = Parts[a].transform.position;
+      PartsInitPositions[index++] = Parts[a].transform.position;
       PartsInitRotations[i] = Parts[a].transform.localRotation.eulerAngles;
       PartsInitScales[i] = Parts[a].transform.localScale;
     }
@@ -141,7 +141,7 @@ public class PuzzleModule : MonoBehaviour {
     if (partList != null) {
       partList.Clear();
     }
-    PartsInitPostions = new Vector3[nParts];
+    PartsInitPositions = new Vector3[nParts];
     PartsInitScales = new Vector3[nParts];
     PartsInitRotations = new Vector3[nParts];
 
@@ -203,7 +203,7 @@ public class PuzzleModule : MonoBehaviour {
       }
       Parts[jj].transform.localScale = new Vector3(scale, scale, 1);
       // Unlike ColorBlock mode, these arrays are indexed by piece index, not tray slot.
-      PartsInitPostions[jj] = Parts[jj].transform.position;
+      PartsInitPositions[jj] = Parts[jj].transform.position;
       PartsInitRotations[jj] = Parts[jj].transform.localRotation.eulerAngles;
       PartsInitScales[jj] = Parts[jj].transform.localScale;
     }
@@ -307,7 +307,7 @@ public class PuzzleModule : MonoBehaviour {
                   continue;
                 }
                 randomIndex = randomOrder[index];
-                iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPostions[randomIndex], 0.5f);
+                iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPositions[randomIndex], 0.5f);
                 index++;
               }
             } else if (Config.sharedConfig.GameMode == GameMode.ColorBlock) {
@@ -320,7 +320,7 @@ public class PuzzleModule : MonoBehaviour {
                 if (partList.Contains(Parts[partIndex].name)) {
                   continue;
                 }
-                iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPostions[index], 0.5f);
+                iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPositions[index], 0.5f);
                 index++;
               }
 
@@ -336,7 +336,7 @@ public class PuzzleModule : MonoBehaviour {
                 }
               }
             }
-            GamePage.instance.isPartFish = true;
+            GamePage.instance.isPartFinish = true;
             isPlaced = true;
           }
         }
@@ -356,7 +356,7 @@ public class PuzzleModule : MonoBehaviour {
                 continue;
               }
               randomIndex = randomOrder[index];
-              iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPostions[randomIndex], 0.5f);
+              iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPositions[randomIndex], 0.5f);
               index++;
             }
             iTween.ScaleTo(DragingPart, PartsInitScales[DragingPartIndex], 0.5f);
@@ -369,7 +369,7 @@ public class PuzzleModule : MonoBehaviour {
               if (partList.Contains(Parts[partIndex].name)) {
                 continue;
               }
-              iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPostions[index], 0.5f);
+              iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPositions[index], 0.5f);
               index++;
             }
             // ColorBlock Init arrays are batch-relative, hence the colorIndex subtraction.

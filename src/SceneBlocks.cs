@@ -17,7 +17,7 @@ public class SceneBlocks : MonoBehaviour {
   /// </summary>
   private static List<string> partList = new List<string>();
   private static List<Vector3> partPosition = new List<Vector3>();
-  private Vector3[] PartsInitPostions;
+  private Vector3[] PartsInitPositions;
   private Vector3[] PartsInitRotations;
   private Vector3[] PartsInitScales;
   private Vector3[] PartsPositions;
@@ -47,8 +47,8 @@ public class SceneBlocks : MonoBehaviour {
   /// </summary>
   private List<string> partContainer = new List<string>();
   private bool isPlace = false;
-  private Vector3 modelPotion;
-  private Vector3 modelPotion1;
+  private Vector3 modelPosition;
+  private Vector3 modelPosition1;
   void Start() {
     Instance = this;
     //parts初始化
@@ -69,8 +69,8 @@ public class SceneBlocks : MonoBehaviour {
 
     }
     // Tray anchors are read once here; "model" and "model1" must exist in the scene.
-    modelPotion = GameObject.Find("model").transform.position;
-    modelPotion1 = GameObject.Find("model1").transform.position;
+    modelPosition = GameObject.Find("model").transform.position;
+    modelPosition1 = GameObject.Find("model1").transform.position;
   }
 
   /// <summary>
@@ -79,7 +79,7 @@ public class SceneBlocks : MonoBehaviour {
   /// </summary>
   public void InitPartsCakeBlock() {
     colorIndex = currentBlocks - blocksArray[blocks];
-    PartsInitPostions = new Vector3[blocksArray[blocks]];
+    PartsInitPositions = new Vector3[blocksArray[blocks]];
     PartsInitScales = new Vector3[blocksArray[blocks]];
     PartsInitRotations = new Vector3[blocksArray[blocks]];
     float scale = 0;
@@ -95,14 +95,14 @@ public class SceneBlocks : MonoBehaviour {
       Parts[a].gameObject.GetComponent<BoxCollider2D>().enabled = true;
       Parts[a].enabled = true;
       if (index == 0) {
-        Parts[a].transform.position = new Vector3(modelPotion.x, modelPotion.y);
+        Parts[a].transform.position = new Vector3(modelPosition.x, modelPosition.y);
       } else {
         Debug.Log("height=" + Parts[a].sprite.texture.height);
-        Parts[a].transform.position = new Vector3(modelPotion1.x, modelPotion1.y);
+        Parts[a].transform.position = new Vector3(modelPosition1.x, modelPosition1.y);
       }
 
       Parts[a].transform.localScale = new Vector3(scale, scale, 1);
-      PartsInitPostions[index++] = Parts[a].transform.position;
+      PartsInitPositions[index++] = Parts[a].transform.position;
       PartsInitRotations[i] = Parts[a].transform.localRotation.eulerAngles;
       PartsInitScales[i] = Parts[a].transform.localScale;
     }
@@ -188,7 +188,7 @@ public class SceneBlocks : MonoBehaviour {
               break;
             }
             CakePage.instance.position = PartsPositions[DragingPartIndex];
-            CakePage.instance.isPartFish = true;
+            CakePage.instance.isPartFinish = true;
             DragingPart.transform.position = PartsPositions[DragingPartIndex];
             Debug.Log("放置" + DragingPartIndex + "到位置(x" + inputPosition.x + ",y" + inputPosition.y + ")");
             AudioClips.instance.JigsawSFX("playJigsaw");
@@ -207,7 +207,7 @@ public class SceneBlocks : MonoBehaviour {
               if (partList.Contains(Parts[partIndex].name)) {
                 continue;
               }
-              iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPostions[index], 0.5f);
+              iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPositions[index], 0.5f);
               index++;
             }
 
@@ -248,7 +248,7 @@ public class SceneBlocks : MonoBehaviour {
           if (partList.Contains(Parts[partIndex].name)) {
             continue;
           }
-          iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPostions[index], 0.5f);
+          iTween.MoveTo(Parts[partIndex].gameObject, PartsInitPositions[index], 0.5f);
           index++;
         }
 
