@@ -100,12 +100,11 @@ public class PuzzleModule : MonoBehaviour {
       }
 
       int aa = a + 1;
-      float ww;
-      ww = Mathf.Max(Parts[a].sprite.rect.width, Parts[a].sprite.rect.height);
-      Debug.Log("ww =" + ww);
-      // Scales each piece so its longer sprite side fills a fixed size. For example, ww = 190
-      // gives 42750 / 285 = 150.
-      scale = board / (ww * 1.5f);
+      float longerSide = Mathf.Max(Parts[a].sprite.rect.width, Parts[a].sprite.rect.height);
+      Debug.Log("longerSide =" + longerSide);
+      // Scales each piece so its longer sprite side fills a fixed size. For example, a longer side
+      // of 190 gives 42750 / 285 = 150.
+      scale = board / (longerSide * 1.5f);
       Debug.Log("scale=" + scale);
 
       // Distance depends only on screen aspect ratio, so every pass sets the same value. Above 2.1
@@ -172,24 +171,24 @@ public class PuzzleModule : MonoBehaviour {
     int k = 0;
     float scale = 0;
 
-    int q = 200;
+    int gap = 200;
 
     // Tray scale and gap depend on piece count; 16, 9 and 6 have their own values, and any other
     // count gets the last pair.
     if (Parts.Length == 16) {
       scale = board / (100+1);
 
-      q=200;
+      gap=200;
     } else if (Parts.Length == 9) {
       scale = board / (149+1);
-      q=50;
+      gap=50;
     } else if (Parts.Length == 6) {
       scale = board / (199+1);
-      q=70;
+      gap=70;
     }
     else {
       scale = board / (249+1);
-      q=70;
+      gap=70;
     }
     for (int i = 0; i < Parts.Length; ++i) {
       int jj = randomOrder[i];
@@ -197,9 +196,9 @@ public class PuzzleModule : MonoBehaviour {
         Parts[jj].transform.position = new Vector3(GameObject.Find("mark").transform.position.x, GameObject.Find("mark").transform.position.y);
       } else {
         k = randomOrder[i - 1];
-        // Each piece sits left of the previous shuffled one by its texture width plus the gap q,
+        // Each piece sits left of the previous shuffled one by its texture width plus the gap,
         // so the row spacing tracks the sprite size.
-        Parts[jj].transform.position = new Vector3(Parts[k].transform.position.x - Parts[jj].sprite.texture.width - q, Parts[k].transform.position.y);
+        Parts[jj].transform.position = new Vector3(Parts[k].transform.position.x - Parts[jj].sprite.texture.width - gap, Parts[k].transform.position.y);
       }
       Parts[jj].transform.localScale = new Vector3(scale, scale, 1);
       // Unlike ColorBlock mode, these arrays are indexed by piece index, not tray slot.
@@ -226,9 +225,9 @@ public class PuzzleModule : MonoBehaviour {
     int touchCount = 0;
     // Offset that keeps the dragged piece away from the finger so it stays visible; Classic also
     // shifts it sideways.
-    Vector2 vec = new Vector2(0, -200);
+    Vector2 dragOffset = new Vector2(0, -200);
     if (Config.sharedConfig.GameMode == GameMode.Classic) {
-      vec = new Vector2(140, -200);
+      dragOffset = new Vector2(140, -200);
     }
 
     if (Input.touchCount > 0) {
@@ -382,7 +381,7 @@ public class PuzzleModule : MonoBehaviour {
     } //拖拽中
     else if (lastTouchCount != 0 && touchCount != 0) {
       if (isDraging) {
-        Vector3 worldPosition1 = Camera.allCameras[0].ScreenToWorldPoint(inputPosition - vec);
+        Vector3 worldPosition1 = Camera.allCameras[0].ScreenToWorldPoint(inputPosition - dragOffset);
         DragingPart.transform.position = new Vector2(worldPosition1.x, worldPosition1.y);
       }
     }

@@ -119,7 +119,7 @@ public class SceneBlocks : MonoBehaviour {
     Vector2 inputPosition = Vector2.zero;
     int touchCount = 0;
     // Horizontal drag offset so the piece stays beside the finger.
-    Vector2 vec = new Vector2(250, 0);
+    Vector2 dragOffset = new Vector2(250, 0);
 
     if (Input.touchCount > 0) {
       inputPosition = Input.GetTouch(0).position;
@@ -264,7 +264,7 @@ public class SceneBlocks : MonoBehaviour {
     } //拖拽中
     else if (lastTouchCount != 0 && touchCount != 0) {
       if (isDraging) {
-        Vector3 worldPosition1 = Camera.allCameras[0].ScreenToWorldPoint(inputPosition - vec);
+        Vector3 worldPosition1 = Camera.allCameras[0].ScreenToWorldPoint(inputPosition - dragOffset);
         DragingPart.transform.position = new Vector2(worldPosition1.x, worldPosition1.y);
       }
     }

@@ -328,13 +328,13 @@ public class menu : MonoBehaviour
         /// Expects "icon|id". Fields after the second are ignored, and fewer than two fields throws
         /// IndexOutOfRangeException.
         /// </summary>
-        public static PushAppInfo ParseInfo(string userInfoPackage)
+        public static PushAppInfo ParseInfo(string record)
         {
-            PushAppInfo userInfo = new PushAppInfo();
-            string[] p = userInfoPackage.Split('|');
-            userInfo.iconName = p[0];
-            userInfo.llkId = p[1];
-            return userInfo;
+            PushAppInfo appInfo = new PushAppInfo();
+            string[] p = record.Split('|');
+            appInfo.iconName = p[0];
+            appInfo.llkId = p[1];
+            return appInfo;
         }
     }
 
