@@ -279,8 +279,7 @@ public class SceneBlocks : MonoBehaviour {
   /// batch, clamped to the remaining pieces, then reveals it.
   /// </summary>
   public void CheckFinish() {
-    int count = currentBlocks;
-    if (partList != null && partList.Count == count) {
+    if (partList != null && partList.Count == currentBlocks) {
       if (partList.Count == Parts.Length) {
         CakePage.instance.isFinish = true;
 

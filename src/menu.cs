@@ -379,12 +379,10 @@ public class menu : MonoBehaviour
 
     public void ParseTXT(string config)
     {
-        string[] str = null;
         // Records are separated by '!'. Trim drops surrounding whitespace first, so a trailing
         // newline does not create an extra record.
-        str = config.Trim().Split('!');
+        string[] str = config.Trim().Split('!');
         Debug.Log("length=" + str.Length);
-        int idx = 0;
         if (str == null || str.Length < 2)
         {
             pushGameIcon.sprite = chickIcon;
@@ -393,7 +391,7 @@ public class menu : MonoBehaviour
         }
         // Index 0 is never chosen, so a single record shows the chick icon. For example, "a|x!b|y!c|z"
         // yields index 1 or 2.
-        idx = Random.Range(1, str.Length);
+        int idx = Random.Range(1, str.Length);
         info = PushAppInfo.ParseInfo(str[idx]);
         Debug.Log("iconname=" + info.iconName + ",llk=" + info.llkId);
         // DownLoadGame sends packName to GoLLK. It keeps its initial value until a fetch and parse
