@@ -45,7 +45,6 @@ public class menu : MonoBehaviour
             if (Config.sharedConfig == null)
             {
                 Config.sharedConfig = new Config();
-                Config.sharedConfig.Channel = "None";
                 started = false;
             }
             // The first matching substring wins, so reordering these checks changes which channel
