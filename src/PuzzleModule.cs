@@ -79,7 +79,8 @@ public class PuzzleModule : MonoBehaviour {
   /// <summary>
   /// Lays out the unplaced pieces of the current ColorBlock batch, the last blocksArray[blocks] of
   /// the first currentBlocks. The first goes at "mark2" and each next one 200 units left of the one
-  /// before. The Init arrays are indexed by position within the batch, so callers subtract colorIndex.
+  /// before. PartsInitPositions is indexed by tray slot; the scales and rotations by position within
+  /// the batch, so callers subtract colorIndex.
   /// </summary>
   public void InitPartsColorBlock() {
     // colorIndex is the absolute index of the batch's first piece, needed to map Parts indexes to

@@ -75,7 +75,8 @@ public class SceneBlocks : MonoBehaviour {
 
   /// <summary>
   /// Reveals and lays out the unplaced pieces of the current batch, the last blocksArray[blocks] of
-  /// the first currentBlocks. Init arrays are batch-relative, so callers subtract colorIndex.
+  /// the first currentBlocks. PartsInitPositions is indexed by tray slot; the scales and rotations
+  /// by position within the batch, so callers subtract colorIndex.
   /// </summary>
   public void InitPartsCakeBlock() {
     colorIndex = currentBlocks - blocksArray[blocks];
